@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// The one-touch input: which half of the screen is held, and when a touch starts.
+/// </summary>
+public class GameInputManager : MonoBehaviour
+{
+	/// <summary>
+	/// 1 while the right half of the screen is touched, -1 for the left half, 0 for none.
+	/// </summary>
+	public int GetMoveDir()
+	{
+		if(!Input.GetMouseButton(0))
+		{
+			return 0;
+		}
+		return Input.mousePosition.x > Screen.width / 2 ? 1 : -1;
+	}
+
+	public bool IsAnyInput()
+	{
+		return Input.GetMouseButtonDown(0);
+	}
+}

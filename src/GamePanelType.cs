@@ -1,0 +1,6 @@
+public enum GamePanelType
+{
+	GameEnd,
+	ContinueGame,
+	Pause
+}

@@ -1,0 +1,375 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from a fresh engine and an empty record, builds the example's scene and drives frames.
+public class GameTests
+{
+	Scene _scene;
+
+	public GameTests()
+	{
+		Engine.Reset();
+		PlayerPrefs.DeleteAll();
+		UnityEngine.Random.seed = 1;
+	}
+
+	static SinglePlayerModel Record => DORMEZOSingleton<SinglePlayerModel>.Instance;
+	static DORMEZOSocial Social => DORMEZOSingleton<DORMEZOSocial>.Instance;
+	static AudioSource Music => DORMEZOSingleton<DORMEZOBgMusicMng>.Instance.GetComponent<AudioSource>();
+	static string Shown(string name) => Engine.Find<UILabel>().FirstOrDefault(l => l.name == name && l.gameObject.activeInHierarchy)?.text;
+	static int Score => int.Parse(Shown("score"));
+	static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
+	string[] Steps => _scene.tutorial.steps.Where(s => s.gameObject.activeSelf).Select(s => ((UILabel)s).text).ToArray();
+	float PlayerX => _scene.player.transform.localPosition.x;
+
+	void Start(bool didTutorial = true, bool touch = true)
+	{
+		Record.DidTutorial = didTutorial;
+		_scene = Scene.Build();
+		Run(0);
+		if (touch)
+			Hold(true, 0);
+	}
+
+	static void Run(float seconds)
+	{
+		for (int i = 0; i < Math.Max(1, Math.Round(seconds * 60)); i++)
+			Engine.Step();
+	}
+
+	static void RunUntil(int score)
+	{
+		for (int i = 0; i < 20000 && Score != score; i++)
+			Engine.Step();
+	}
+
+	static void Hold(bool right, float seconds)
+	{
+		Engine.Press(right ? 480 : 160);
+		Run(seconds);
+		Engine.Release();
+	}
+
+	// The line's greatest speed over 5 frames.
+	float Speed() => Enumerable.Range(0, 5).Max(i =>
+	{
+		Vector3 from = _scene.game.transform.position;
+		Engine.Step();
+		return Vector3.Distance(from, _scene.game.transform.position) * 60;
+	});
+
+	GameObject Drop(string prefab, float x = 0, float y = 0)
+	{
+		var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab));
+		go.transform.position = _scene.player.transform.position + new Vector3(x, y, 0);
+		return go;
+	}
+
+	void Die()
+	{
+		Drop("Obstacles/Spinner");
+		Run(1.3f);
+	}
+
+	static void Near(float expected, float actual) => Assert.InRange(actual, expected - 0.02f, expected + 0.02f);
+
+	static void Near(float x, float y, Vector3 actual)
+	{
+		Near(x, actual.x);
+		Near(y, actual.y);
+	}
+
+	[Fact]
+	public void SceneStartResetsTheLevelPoolsPopupsAndWaits()
+	{
+		DORMEZOSingleton<GLDManager>.Instance.CurrentLevel = 4;
+		Start(false, false);
+		Assert.Equal((0, true), (DORMEZOSingleton<GLDManager>.Instance.CurrentLevel, DORMEZOSingleton<GLDManager>.Instance.IsTutorial));
+		Assert.Equal(5, Engine.Find<PlayerShadowOSF>().Count(p => !p.gameObject.activeSelf));
+		Assert.Equal((false, "menuMusic"), (DORMEZOAdsManagerSc.isBannerShown, Music.clip.name));
+		Assert.Equal(_scene.game.levelBgColors[0], Camera.main.backgroundColor);
+		Assert.Equal(("0", "1", 0f), (Shown("score"), Shown("level"), Speed()));
+	}
+
+	[Fact]
+	public void LoadingMusicThrowsWhenNoTrackIsSelected()
+	{
+		PlayerPrefs.SetString("SelectedMusic", "none");
+		Assert.ThrowsAny<Exception>(Scene.Build);
+	}
+
+	[Fact]
+	public void TouchStartsTheGameAndItsMusicButNotWhilePaused()
+	{
+		PlayerPrefs.SetString("SelectedMusic", "m03");
+		Start(touch: false);
+		_scene.pause.Show();
+		Hold(true, 0);
+		_scene.pause.Hide();
+		Assert.Equal("TOUCH TO START", Shown("touch"));
+		Hold(true, 0);
+		Assert.Equal((null, "LET'S GO!"), (Shown("touch"), Shown("centre")));
+		Near(3, Speed());
+		Run(0.5f);
+		Assert.Equal("menuMusic", Music.clip.name);
+		Run(0.1f);
+		Assert.Equal("m03", Music.clip.name);
+	}
+
+	[Fact]
+	public void TutorialAdvancesOnlyOnTheRightHoldAndIsKept()
+	{
+		Start(false);
+		Near(2, Speed());
+		Run(2);
+		Assert.Equal("hold here", Shown("hint"));
+		_scene.tutorial.steps[0].SendMessage("OnPress", true);
+		Assert.Null(Shown("hint"));
+		Hold(false, 1.3f);
+		Assert.Equal(new[] { "HOLD RIGHT" }, Steps);
+		Hold(true, 1.3f);
+		Assert.Equal(new[] { "HOLD LEFT" }, Steps);
+		Hold(false, 1.3f);
+		Assert.Equal(new[] { "LET GO" }, Steps);
+		Assert.False(Record.DidTutorial);
+		Run(1.3f);
+		Assert.Empty(Steps);
+		Assert.Equal((true, "LET'S GO!"), (Record.DidTutorial, Shown("centre")));
+	}
+
+	[Fact]
+	public void RightHalfStrifesLeftLeftHalfRightNoneCentre()
+	{
+		Start();
+		Hold(true, 0.1f);
+		Assert.Equal(-1.5f, PlayerX);
+		Hold(false, 0.1f);
+		Assert.Equal(1.5f, PlayerX);
+		Run(0);
+		Assert.Equal(0, PlayerX);
+	}
+
+	[Fact]
+	public void ScoreCountsEightPointsASecondInPlay()
+	{
+		Start(touch: false);
+		Run(1);
+		Hold(true, 2);
+		Assert.Equal(16, Score);
+	}
+
+	[Fact]
+	public void PickupsScoreTwelveEachThenTheComboOrAddALife()
+	{
+		Start();
+		int before = Score;
+		GameObject[] pickups = { Drop("Pickups/Pickup"), Drop("Pickups/Pickup"), Drop("Pickups/Pickup") };
+		Run(0);
+		Assert.InRange(Score - before, 36, 37);
+		Assert.All(pickups, p => Assert.True(p == null));
+		Run(0.25f);
+		Assert.Null(Shown("popup(Clone)"));
+		Run(0.1f);
+		Assert.Equal("+36", Shown("popup(Clone)"));
+		Drop("Pickups/LifePickup");
+		Run(0);
+		Assert.Equal(11, Record.Credits);
+		Assert.Contains(Engine.Find<UILabel>(), l => l.text == "+1 LIFE" && l.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void LevelUpEveryThousandPointsCarriesTheOverflow()
+	{
+		Start();
+		_scene.line.CanAddCollidables = false;
+		RunUntil(995);
+		Drop("Obstacles/Spinner", 0, 40);
+		GameObject near = Drop("Obstacles/Spinner", 2.5f, 4);
+		Drop("Pickups/Pickup");
+		Run(0);
+		Assert.Equal((1007, "2"), (Score, Shown("level")));
+		Assert.All(Tagged("Obstacle"), o => Assert.Equal(near.transform, o.transform.parent));
+		Run(1.75f);
+		Assert.Equal("LEVEL 2", Shown("centre"));
+		Assert.Contains("achievement YOUR_ACHIEVEMENT_ID_1 100", Social.reported);
+		_scene.line.CanAddCollidables = false;
+		Array.ForEach(Tagged("Obstacle"), UnityEngine.Object.Destroy);
+		Run(2);
+		Near(3.5f, Speed());
+		Near(_scene.game.levelBgColors[1].r, Camera.main.backgroundColor.r);
+		RunUntil(1999);
+		Assert.Equal("2", Shown("level"));
+		Run(0.13f);
+		Assert.Equal((2000, "3"), (Score, Shown("level")));
+	}
+
+	[Fact]
+	public void DeathStopsTheLineOverASecondThenSavesAndOffersAContinue()
+	{
+		Start();
+		Run(1);
+		Drop("Obstacles/Spinner");
+		Run(0.9f);
+		Assert.False(_scene.player.gameObject.activeSelf);
+		Assert.Subset(Engine.reports.ToHashSet(), new[] { "sound death", "vibrate" }.ToHashSet());
+		int score = Score;
+		Assert.InRange(Speed(), 0.1f, 1);
+		Assert.DoesNotContain("log GameMain.GameOver", Engine.reports);
+		Run(0.2f);
+		Assert.Contains("log GameMain.GameOver", Engine.reports);
+		Assert.Equal((score, score, 1), (Score, Record.HighScore, DORMEZOSingleton<FBIntegrationMngr>.Instance.submittedScores));
+		Assert.Contains("leaderboard YOUR_LEADERBOARD_ID " + score, Social.reported);
+		Run(0.2f);
+		Assert.Equal((true, "CONTINUE?"), (DORMEZOAdsManagerSc.isBannerShown, Shown("continue")));
+	}
+
+	[Fact]
+	public void AScoreBelowTheBestIsNotSubmitted()
+	{
+		Record.HighScore = 5000;
+		Start();
+		Die();
+		Assert.Equal((5000, 0), (Record.HighScore, DORMEZOSingleton<FBIntegrationMngr>.Instance.submittedScores));
+	}
+
+	[Fact]
+	public void TwoContinuesClearVisibleObstaclesThenTheEndPanelShowsTheScore()
+	{
+		Start();
+		Die();
+		GameObject far = Drop("Obstacles/Spinner", 0, 40);
+		_scene.continuePanel.OnContinue();
+		Assert.Equal(("CONTINUE!!!", null), (Shown("centre"), Shown("continue")));
+		Assert.DoesNotContain(Tagged("Obstacle"), o => o.renderer.isVisible);
+		Assert.Contains(Tagged("Obstacle"), o => o.transform.parent == far.transform);
+		Assert.True(_scene.player.gameObject.activeSelf && PlayerX == 0);
+		Near(3, Speed());
+		Run(0.7f);
+		Assert.True(Music.isPlaying && Music.clip.name == "m01");
+		Die();
+		_scene.continuePanel.OnContinue();
+		Run(1);
+		Die();
+		Assert.Null(Shown("continue"));
+		Assert.Equal((Score.ToString(), Record.HighScore.ToString()), (Shown("end score"), Shown("best")));
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndTheBackgroundOpensItOnlyInPlay()
+	{
+		Start(touch: false);
+		Engine.SendPause(true);
+		Assert.Equal(1, Time.timeScale);
+		Hold(true, 0);
+		_scene.pause.Show();
+		int score = Score;
+		Assert.Equal((0, score), (Speed(), Score));
+		_scene.pause.Hide();
+		Near(3, Speed());
+		Engine.SendPause(true);
+		Assert.Equal(0, Time.timeScale);
+	}
+
+	[Fact]
+	public void HomeLoadsTheMainMenuAndTimeRunsAgain()
+	{
+		Start();
+		_scene.pause.Show();
+		_scene.game.OnHome();
+		Assert.Equal(("MainMenu", true, 1f), (Application.loadedLevelName, _scene.game == null, Time.timeScale));
+		Assert.Empty(Engine.Find<UILabel>());
+	}
+
+	[Fact]
+	public void SegmentsMirrorDrawAndPlaceObstaclesAndPickups()
+	{
+		Start(touch: false);
+		LineSegmentBase[] segments = _scene.line.segmentPrefabs.Select(p => (LineSegmentBase)UnityEngine.Object.Instantiate(p)).ToArray();
+		for (int i = 0; i < 3; i++)
+		{
+			segments[i].Init(i != 1);
+			segments[i].AddCollidable(i == 2 ? null : "Spinner", true);
+			segments[i].AddCollidable("PickUps", false);
+		}
+		LineSegmentBase bend = segments[1];
+		Near(-1.5f, 4.5f, bend.GetLastPos());
+		Assert.Equal(bend.Positions, bend.GetComponent<LineRenderer>().positions);
+		Near(0, 1, bend.GetNextDiraction());
+		Near(0, -1, bend.GetPervDiraction());
+		Transform[] obstacles = Engine.Find<SpinnigObstacle>().Select(o => o.transform).ToArray();
+		Near(0, 2, obstacles[0].position);
+		Near(0, -1, obstacles[0].up);
+		Near(-0.75f, 2.25f, obstacles[1].position);
+		Near(0.71f, -0.71f, obstacles[1].up);
+		Assert.Equal(new[] { 5, 5, 2 }, segments.Select(s => Tagged("Pickup").Count(p => p.transform.parent == s.transform)));
+		Near(0, 1.1f, Tagged("Pickup")[1].transform.position);
+	}
+
+	[Fact]
+	public void MoveOnPointsCarriesTheLeftoverPastCornersAndStaysAtTheEnd()
+	{
+		var mover = new MoveOnPoints(new[] { new Vector3(0, 0, 0), new Vector3(0, 1, 0), new Vector3(1, 1, 0) });
+		Near(0, 0.5f, mover.Move(0.5f));
+		Near(0.2f, 1, mover.Move(0.7f));
+		mover.Move(0.1f);
+		Near(1, 0, mover.Dir);
+		Near(1, 1, mover.Move(5));
+		Assert.True(mover.IsEnd);
+		Near(1, 1, mover.Move(1));
+	}
+
+	[Fact]
+	public void ObstaclesHideSwingCurveAndSpin()
+	{
+		Start(touch: false);
+		var blocks = Drop("Obstacles/RandomBlocks", 0, 40).GetComponent<RandomObstacleSegment>();
+		blocks.chance = 100;
+		Drop("Obstacles/SideMover", 0, 40);
+		Drop("Obstacles/CurveMover", 0, 40);
+		Transform spinner = Drop("Obstacles/Spinner", 0, 40).transform;
+		Transform side = Engine.Find<SideMovingObstacle>().Single().transform, curve = Engine.Find<SideMovingCurveObstacle>().Single().transform;
+		Run(0);
+		Assert.DoesNotContain(blocks.obstacles, o => o.activeSelf);
+		float angle = spinner.rotation.eulerAngles.z;
+		Run(1.5f);
+		Near(0, 0.9f, new Vector3(side.localPosition.x, curve.localPosition.x, 0));
+		Near((angle + 67.5f) % 360, spinner.rotation.eulerAngles.z);
+		Run(1.5f);
+		Near(-1.5f, -1.5f, new Vector3(side.localPosition.x, curve.localPosition.x, 0));
+		Run(0.5f);
+		Assert.True(side.localPosition.x < -1 && curve.localPosition.x > 1);
+	}
+
+	[Fact]
+	public void RecordKeepsTheBestScoreExperienceAndGates()
+	{
+		SinglePlayerModel record = Record;
+		record.Score = 100;
+		Assert.True(record.IsNewHighScore);
+		record.Score = 50;
+		Assert.Equal((false, 100), (record.IsNewHighScore, record.HighScore));
+		record.Score = 200;
+		record.NumOfGamesPlayed = 10;
+		Assert.False(record.CanShowHiScoreShare);
+		record.NumOfGamesPlayed = 11;
+		Assert.True(record.CanShowHiScoreShare);
+		record.NewGame();
+		Assert.False(record.IsNewHighScore || record.CanShowInterstitials);
+		PlayerPrefs.SetString("InitialStartGameTime", DateTime.Now.AddMinutes(-4).ToString());
+		Assert.True(record.CanShowInterstitials);
+		Assert.Equal(new[] { 0, 1000, 4000, 10000, 20000 }, Enumerable.Range(-1, 5).Select(record.TragetExperience));
+	}
+
+	[Fact]
+	public void SocialGetsTheScoreAndAchievementsAtLevels1_3_8_14And19()
+	{
+		for (int level = 0; level <= 20; level++)
+			SinglePlayerServices.HandleLevelUp(level);
+		SinglePlayerServices.SetPlayerScore(120);
+		Assert.Equal(new[] { 1, 2, 3, 4, 5 }.Select(i => "achievement YOUR_ACHIEVEMENT_ID_" + i + " 100").Append("leaderboard YOUR_LEADERBOARD_ID 120"), Social.reported);
+	}
+}
