@@ -1,4 +1,5 @@
 // The game scene and its prefabs built in code, as the editor's scene would hold them.
+using System;
 using System.Linq;
 using UnityEngine;
 
@@ -17,6 +18,26 @@ public class Scene
 		var scene = new Scene();
 		Engine.LoadScene(scene.Fill);
 		return scene;
+	}
+
+	// Frames of 1/60 s, one at least.
+	public static void Run(double seconds, Action afterFrame = null)
+	{
+		for (int i = 0; i < Math.Max(1, Math.Round(seconds * 60)); i++)
+		{
+			Engine.Step();
+			afterFrame?.Invoke();
+		}
+	}
+
+	// NGUI sends OnPress to the tutorial step under the touch.
+	public void Hold(bool right, double seconds, Action afterFrame = null)
+	{
+		Engine.Press(Screen.width * (right ? 0.75f : 0.25f));
+		foreach (UIWidget step in tutorial.steps.Where(s => s.gameObject.activeInHierarchy))
+			step.SendMessage("OnPress", true);
+		Run(seconds, afterFrame);
+		Engine.Release();
 	}
 
 	void Fill()
@@ -70,7 +91,6 @@ public class Scene
 		game.player = player;
 		game.scoreUI = Label("score", "");
 		game.levelUI = Label("level", "");
-		game.levelProgressUI = Make("level progress").AddComponent<UISlider>();
 		game.centerLebel = Tweened<ShowAnimLabel>("centre");
 		game.centerLebel.gameObject.SetActive(false);
 		game.touchToStart = Label("touch", "TOUCH TO START");

@@ -1,11 +1,6 @@
-/// <summary>
-/// Offered after a death while continues are left.
-/// </summary>
+// Offered after a death while continues are left.
 public class ContinuePanel : ShowableWindow
 {
-	/// <summary>
-	/// The continue button.
-	/// </summary>
 	public void OnContinue()
 	{
 		Hide();

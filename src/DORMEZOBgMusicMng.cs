@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// The background music, on one source kept across scenes.
-/// </summary>
+// The background music, on one source kept across scenes.
 public class DORMEZOBgMusicMng : MonoBehaviour
 {
 	AudioSource _source;
@@ -30,29 +28,22 @@ public class DORMEZOBgMusicMng : MonoBehaviour
 	public void PlayDelay(AudioClip clip, float delay, bool loop)
 	{
 		StopAllCoroutines();
-		StartCoroutine(PlayDelayCoro(clip, delay, loop));
+		StartCoroutine(PlayAfter(clip, delay, loop, false));
 	}
 
-	/// <summary>
-	/// Fades the playing music out over the time given, then plays the new clip.
-	/// </summary>
+	// Fades the playing music out over the time given, then plays the new clip.
 	public void PlayCrossFade(AudioClip clip, float time, bool loop)
 	{
 		StopAllCoroutines();
-		StartCoroutine(CrossFadeCoro(clip, time, loop));
+		StartCoroutine(PlayAfter(clip, time, loop, true));
 	}
 
-	IEnumerator PlayDelayCoro(AudioClip clip, float delay, bool loop)
-	{
-		yield return new WaitForSeconds(delay);
-		Play(clip, loop);
-	}
-
-	IEnumerator CrossFadeCoro(AudioClip clip, float time, bool loop)
+	IEnumerator PlayAfter(AudioClip clip, float time, bool loop, bool fadeOut)
 	{
 		for(float t = 0; t < time; t += Time.deltaTime)
 		{
-			_source.volume = 1 - t / time;
+			if(fadeOut)
+				_source.volume = 1 - t / time;
 			yield return null;
 		}
 		Play(clip, loop);

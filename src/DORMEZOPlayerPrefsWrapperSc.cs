@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Typed access to the saved record; a bool is kept as 1 or 0.
-/// </summary>
+// Typed access to the saved record; a bool is kept as 1 or 0.
 public class DORMEZOPlayerPrefsWrapperSc
 {
 	public static bool HasKey(string key)

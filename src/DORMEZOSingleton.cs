@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The one component of type T for the whole game, found or created on first use and kept across scenes.
-/// </summary>
+// The one component of type T for the whole game, found or created on first use and kept across scenes.
 public class DORMEZOSingleton<T> : MonoBehaviour where T : Component
 {
 	static T _instance;

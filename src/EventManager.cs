@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Game-wide events, and the panels that can be asked for by type.
-/// </summary>
+// Game-wide events, and the panels that can be asked for by type.
 public class EventManager
 {
 	public static event Action OnGameContinue;
@@ -11,9 +9,7 @@ public class EventManager
 
 	static Dictionary<GamePanelType, ShowableWindow> _panels = new Dictionary<GamePanelType, ShowableWindow>();
 
-	/// <summary>
-	/// Each scene's panel takes the place of the last scene's one of the same type.
-	/// </summary>
+	// Each scene's panel takes the place of the last scene's one of the same type.
 	public static void AddPanel(ShowableWindow panel)
 	{
 		_panels[panel.panelType] = panel;

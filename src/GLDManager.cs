@@ -1,18 +1,14 @@
 using UnityEngine;
 
-/// <summary>
-/// Game level data: the line's speed and what each new segment carries, by level.
-/// </summary>
+// Game level data: the line's speed and what each new segment carries, by level.
 public class GLDManager : MonoBehaviour
 {
 	const float TUTORIAL_SPEED = 2f;
 	const float START_SPEED = 3f;
 	const float SPEED_PER_LEVEL = 0.5f;
 
-	/// <summary>
-	/// What a segment may carry at each level, one picked at random: "PickUps", an obstacle prefab under
-	/// Resources/Obstacles, or nothing. The last row serves every level after it.
-	/// </summary>
+	// What a segment may carry at each level, one picked at random: "PickUps", an obstacle prefab under
+	// Resources/Obstacles, or nothing. The last row serves every level after it.
 	static readonly string[][] LEVEL_COLLIDABLES =
 	{
 		new string[] {null, "PickUps", "Spinner"},

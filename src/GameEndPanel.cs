@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Shown when no continues are left: the score and the best score. Its home button calls GameMain.OnHome.
-/// </summary>
+// Shown when no continues are left: the score and the best score. Its home button calls GameMain.OnHome.
 public class GameEndPanel : ShowableWindow
 {
 	public UILabel scoreLabel;

@@ -1,13 +1,9 @@
 using UnityEngine;
 
-/// <summary>
-/// The one-touch input: which half of the screen is held, and when a touch starts.
-/// </summary>
+// The one-touch input: which half of the screen is held, and when a touch starts.
 public class GameInputManager : MonoBehaviour
 {
-	/// <summary>
-	/// 1 while the right half of the screen is touched, -1 for the left half, 0 for none.
-	/// </summary>
+	// 1 while the right half of the screen is touched, -1 for the left half, 0 for none.
 	public int GetMoveDir()
 	{
 		if(!Input.GetMouseButton(0))

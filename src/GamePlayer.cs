@@ -3,9 +3,7 @@ using UnityEngine;
 
 namespace Game
 {
-	/// <summary>
-	/// The player riding the line: steps to either side of it, dies on obstacles and takes pickups.
-	/// </summary>
+	// The player riding the line: steps to either side of it, dies on obstacles and takes pickups.
 	public class GamePlayer : MonoBehaviour
 	{
 		public float strifeOffset = 1.5f;
@@ -33,9 +31,6 @@ namespace Game
 			transform.localPosition = new Vector3(x, 0, 0);
 		}
 
-		/// <summary>
-		/// Hides the player, and an inactive object has no more hits.
-		/// </summary>
 		public void Explode()
 		{
 			gameObject.SetActive(false);

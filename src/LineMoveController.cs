@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Lays the line segment by segment and moves this object, which carries the player and the camera, along it.
-/// </summary>
+// Lays the line segment by segment and moves this object, which carries the player and the camera, along it.
 public class LineMoveController : MonoBehaviour
 {
 	const int SEGMENTS_AHEAD = 3;
@@ -17,11 +15,8 @@ public class LineMoveController : MonoBehaviour
 	MoveOnPoints _mover;
 
 	float _speed;
-	float _fromSpeed;
 	float _toSpeed;
-	float _changeTime;
-	float _changeTimer;
-	bool _isChangingSpeed;
+	float _speedStep;
 	Action _onSpeedChanged;
 
 	public bool CanAddCollidables { get; set; }
@@ -36,21 +31,12 @@ public class LineMoveController : MonoBehaviour
 		_mover = new MoveOnPoints(_segments[0].Positions);
 	}
 
-	/// <summary>
-	/// Reaches the speed over the time given, at once for none, and then calls onDone.
-	/// </summary>
+	// Reaches the speed over the time given, at once for none, and then calls onDone.
 	public void ChangeSpeed(float speed, float time = 0, Action onDone = null)
 	{
-		if(time <= 0)
-		{
-			_speed = speed;
-		}
-		_fromSpeed = _speed;
+		_speedStep = time > 0 ? Math.Abs(speed - _speed) / time : float.MaxValue;
 		_toSpeed = speed;
-		_changeTime = time;
-		_changeTimer = 0;
 		_onSpeedChanged = onDone;
-		_isChangingSpeed = true;
 	}
 
 	void Update()
@@ -73,18 +59,12 @@ public class LineMoveController : MonoBehaviour
 
 	void UpdateSpeed()
 	{
-		if(!_isChangingSpeed)
+		_speed = Mathf.MoveTowards(_speed, _toSpeed, _speedStep * Time.deltaTime);
+		if(_speed == _toSpeed && _onSpeedChanged != null)
 		{
-			return;
-		}
-		_changeTimer += Time.deltaTime;
-		float t = _changeTime > 0 ? Mathf.Clamp01(_changeTimer / _changeTime) : 1;
-		_speed = Mathf.Lerp(_fromSpeed, _toSpeed, t);
-		if(t >= 1)
-		{
-			_isChangingSpeed = false;
-			if(_onSpeedChanged != null)
-				_onSpeedChanged();
+			Action onDone = _onSpeedChanged;
+			_onSpeedChanged = null;
+			onDone();
 		}
 	}
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Copies of prefabs made ahead and reused: an inactive copy is free.
-/// </summary>
+// Copies of prefabs made ahead and reused: an inactive copy is free.
 public class ObjectPool : MonoBehaviour
 {
 	Dictionary<GameObject, List<GameObject>> _pools = new Dictionary<GameObject, List<GameObject>>();

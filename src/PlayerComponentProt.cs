@@ -1,6 +1,4 @@
-/// <summary>
-/// A shop item and whether the player has it selected.
-/// </summary>
+// A shop item and whether the player has it selected.
 public class PlayerComponentProt
 {
 	public string componentId;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The player's saved sound and vibration settings.
-/// </summary>
+// The player's saved sound and vibration settings.
 public class SettingsModel : MonoBehaviour
 {
 	public bool IsMute

@@ -1,6 +1,4 @@
-/// <summary>
-/// The player's saved shop choices; the music track is m01 unless another was chosen.
-/// </summary>
+// The player's saved shop choices; the music track is m01 unless another was chosen.
 public class ShopSettings
 {
 	public static PlayerComponentProt GetComponentState(string componentId)

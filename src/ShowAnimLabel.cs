@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A label that shows its text with its tween and hides again once the tween is over.
-/// </summary>
+// A label that shows its text with its tween and hides again once the tween is over.
 public class ShowAnimLabel : MonoBehaviour
 {
 	UILabel _label;

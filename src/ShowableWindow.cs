@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A panel that EventManager.ShowGamePanel brings up by its type.
-/// </summary>
+// A panel that EventManager.ShowGamePanel brings up by its type.
 public class ShowableWindow : MonoBehaviour
 {
 	public GamePanelType panelType;

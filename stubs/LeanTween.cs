@@ -1,5 +1,4 @@
-// Replacement for LeanTween's moveLocalX and delayedCall with the options the scripts set, advanced each frame
-// on the game's time by a hidden object kept across scenes.
+// Replacement for the LeanTween calls the scripts use, run each frame on the game's time by a hidden object.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,16 +16,10 @@ public class LTDescr
 	int _repeat; // runs left after this one; -1 for ever
 	bool _pingPong;
 
-	public LTDescr setEase(AnimationCurve curve) => Set(() => _curve = curve);
-	public LTDescr setEase(LeanTweenType ease) => Set(() => _ease = ease);
-	public LTDescr setRepeat(int repeat) => Set(() => _repeat = repeat);
-	public LTDescr setLoopPingPong() => Set(() => (_pingPong, _repeat) = (true, -1));
-
-	LTDescr Set(Action set)
-	{
-		set();
-		return this;
-	}
+	public LTDescr setEase(AnimationCurve curve) { _curve = curve; return this; }
+	public LTDescr setEase(LeanTweenType ease) { _ease = ease; return this; }
+	public LTDescr setRepeat(int repeat) { _repeat = repeat; return this; }
+	public LTDescr setLoopPingPong() { _pingPong = true; return setRepeat(-1); }
 
 	// Moves the tween on; true once it is over or its object is gone.
 	internal bool Advance(float seconds)
@@ -54,7 +47,7 @@ public class LTDescr
 
 public static class LeanTween
 {
-	static readonly List<LTDescr> _tweens = new List<LTDescr>();
+	static readonly List<LTDescr> _tweens = new();
 	static Runner _runner;
 
 	public static LTDescr moveLocalX(GameObject gameObject, float to, float time) => Add(new LTDescr { target = gameObject, from = gameObject.transform.localPosition.x, to = to, time = time });
@@ -62,7 +55,7 @@ public static class LeanTween
 
 	static LTDescr Add(LTDescr tween)
 	{
-		// After a fresh start the runner is gone, and its tweens with it.
+		// After a fresh start the runner is gone, and its tweens too.
 		if (_runner == null)
 		{
 			_tweens.Clear();

@@ -1,5 +1,4 @@
-// Replacement for the NGUI widgets the scripts use: a label's text, and a tween's progress from 0 to 1 over its
-// duration on the game's time. Nothing is drawn.
+// Replacement for the NGUI widgets the scripts use: a label's text and a tween's progress. Nothing is drawn.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour

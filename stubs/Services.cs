@@ -1,5 +1,4 @@
-// Plain stand-ins for the ads banner, the leaderboard and achievements, and the Facebook score submit:
-// each keeps and logs what it is asked; nothing is shown or sent.
+// Plain stand-ins for the ads banner, leaderboard, achievements and Facebook: they keep and log what they are asked.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,7 +12,7 @@ public class DORMEZOAdsManagerSc
 
 public class DORMEZOSocial : MonoBehaviour
 {
-	public readonly List<string> reported = new List<string>();
+	public readonly List<string> reported = new();
 
 	public void SetPlayerScore(string leaderboardId, long score) => Report("leaderboard " + leaderboardId + " " + score);
 	public void ReportProgress(string achievementId, double progress) => Report("achievement " + achievementId + " " + progress);

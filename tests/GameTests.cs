@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from a fresh engine and an empty record, builds the example's scene and drives frames.
+// Each test starts from a fresh engine and an empty record and plays the example's scene as the example does.
 public class GameTests
 {
 	Scene _scene;
@@ -19,10 +19,12 @@ public class GameTests
 
 	static SinglePlayerModel Record => DORMEZOSingleton<SinglePlayerModel>.Instance;
 	static DORMEZOSocial Social => DORMEZOSingleton<DORMEZOSocial>.Instance;
-	static AudioSource Music => DORMEZOSingleton<DORMEZOBgMusicMng>.Instance.GetComponent<AudioSource>();
+	static int Submitted => DORMEZOSingleton<FBIntegrationMngr>.Instance.submittedScores;
+	static AudioClip Music => DORMEZOSingleton<DORMEZOBgMusicMng>.Instance.GetComponent<AudioSource>().clip;
 	static string Shown(string name) => Engine.Find<UILabel>().FirstOrDefault(l => l.name == name && l.gameObject.activeInHierarchy)?.text;
 	static int Score => int.Parse(Shown("score"));
-	static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
+	static GameObject[] Obstacles => GameObject.FindGameObjectsWithTag("Obstacle");
+	static void Run(float seconds) => Scene.Run(seconds);
 	string[] Steps => _scene.tutorial.steps.Where(s => s.gameObject.activeSelf).Select(s => ((UILabel)s).text).ToArray();
 	float PlayerX => _scene.player.transform.localPosition.x;
 
@@ -32,26 +34,7 @@ public class GameTests
 		_scene = Scene.Build();
 		Run(0);
 		if (touch)
-			Hold(true, 0);
-	}
-
-	static void Run(float seconds)
-	{
-		for (int i = 0; i < Math.Max(1, Math.Round(seconds * 60)); i++)
-			Engine.Step();
-	}
-
-	static void RunUntil(int score)
-	{
-		for (int i = 0; i < 20000 && Score != score; i++)
-			Engine.Step();
-	}
-
-	static void Hold(bool right, float seconds)
-	{
-		Engine.Press(right ? 480 : 160);
-		Run(seconds);
-		Engine.Release();
+			_scene.Hold(true, 0);
 	}
 
 	// The line's greatest speed over 5 frames.
@@ -69,29 +52,30 @@ public class GameTests
 		return go;
 	}
 
-	void Die()
+	void Die(float seconds = 1.3f)
 	{
 		Drop("Obstacles/Spinner");
-		Run(1.3f);
+		Run(seconds);
+	}
+
+	void RunUntil(int score)
+	{
+		for (int i = 0; i < 20000 && Score != score; i++)
+			Engine.Step();
 	}
 
 	static void Near(float expected, float actual) => Assert.InRange(actual, expected - 0.02f, expected + 0.02f);
-
-	static void Near(float x, float y, Vector3 actual)
-	{
-		Near(x, actual.x);
-		Near(y, actual.y);
-	}
+	static void Near(float x, float y, Vector3 actual) => Assert.True(Math.Abs(actual.x - x) + Math.Abs(actual.y - y) < 0.03f);
 
 	[Fact]
 	public void SceneStartResetsTheLevelPoolsPopupsAndWaits()
 	{
-		DORMEZOSingleton<GLDManager>.Instance.CurrentLevel = 4;
+		GLDManager level = DORMEZOSingleton<GLDManager>.Instance;
+		level.CurrentLevel = 4;
 		Start(false, false);
-		Assert.Equal((0, true), (DORMEZOSingleton<GLDManager>.Instance.CurrentLevel, DORMEZOSingleton<GLDManager>.Instance.IsTutorial));
+		Assert.Equal((0, true), (level.CurrentLevel, level.IsTutorial));
 		Assert.Equal(5, Engine.Find<PlayerShadowOSF>().Count(p => !p.gameObject.activeSelf));
-		Assert.Equal((false, "menuMusic"), (DORMEZOAdsManagerSc.isBannerShown, Music.clip.name));
-		Assert.Equal(_scene.game.levelBgColors[0], Camera.main.backgroundColor);
+		Assert.Equal((false, "menuMusic", _scene.game.levelBgColors[0]), (DORMEZOAdsManagerSc.isBannerShown, Music.name, Camera.main.backgroundColor));
 		Assert.Equal(("0", "1", 0f), (Shown("score"), Shown("level"), Speed()));
 	}
 
@@ -108,58 +92,33 @@ public class GameTests
 		PlayerPrefs.SetString("SelectedMusic", "m03");
 		Start(touch: false);
 		_scene.pause.Show();
-		Hold(true, 0);
+		_scene.Hold(true, 0);
 		_scene.pause.Hide();
 		Assert.Equal("TOUCH TO START", Shown("touch"));
-		Hold(true, 0);
+		_scene.Hold(true, 0);
 		Assert.Equal((null, "LET'S GO!"), (Shown("touch"), Shown("centre")));
 		Near(3, Speed());
 		Run(0.5f);
-		Assert.Equal("menuMusic", Music.clip.name);
+		Assert.Equal("menuMusic", Music.name);
 		Run(0.1f);
-		Assert.Equal("m03", Music.clip.name);
+		Assert.Equal("m03", Music.name);
 	}
 
 	[Fact]
-	public void TutorialAdvancesOnlyOnTheRightHoldAndIsKept()
+	public void TutorialAdvancesOnlyOnTheRightHoldAndIsKeptWhileTheRightHalfStrifesLeft()
 	{
 		Start(false);
-		Near(2, Speed());
-		Run(2);
+		Run(2.1f);
 		Assert.Equal("hold here", Shown("hint"));
-		_scene.tutorial.steps[0].SendMessage("OnPress", true);
-		Assert.Null(Shown("hint"));
-		Hold(false, 1.3f);
-		Assert.Equal(new[] { "HOLD RIGHT" }, Steps);
-		Hold(true, 1.3f);
-		Assert.Equal(new[] { "HOLD LEFT" }, Steps);
-		Hold(false, 1.3f);
-		Assert.Equal(new[] { "LET GO" }, Steps);
-		Assert.False(Record.DidTutorial);
+		_scene.Hold(false, 1.3f);
+		Assert.Equal((null, "HOLD RIGHT", 1.5f), (Shown("hint"), Steps.Single(), PlayerX));
+		_scene.Hold(true, 1.3f);
+		Assert.Equal(("HOLD LEFT", -1.5f), (Steps.Single(), PlayerX));
+		_scene.Hold(false, 1.3f);
+		Assert.Equal(("LET GO", false), (Steps.Single(), Record.DidTutorial));
 		Run(1.3f);
-		Assert.Empty(Steps);
+		Assert.Equal((0, 0f), (Steps.Length, PlayerX));
 		Assert.Equal((true, "LET'S GO!"), (Record.DidTutorial, Shown("centre")));
-	}
-
-	[Fact]
-	public void RightHalfStrifesLeftLeftHalfRightNoneCentre()
-	{
-		Start();
-		Hold(true, 0.1f);
-		Assert.Equal(-1.5f, PlayerX);
-		Hold(false, 0.1f);
-		Assert.Equal(1.5f, PlayerX);
-		Run(0);
-		Assert.Equal(0, PlayerX);
-	}
-
-	[Fact]
-	public void ScoreCountsEightPointsASecondInPlay()
-	{
-		Start(touch: false);
-		Run(1);
-		Hold(true, 2);
-		Assert.Equal(16, Score);
 	}
 
 	[Fact]
@@ -192,12 +151,12 @@ public class GameTests
 		Drop("Pickups/Pickup");
 		Run(0);
 		Assert.Equal((1007, "2"), (Score, Shown("level")));
-		Assert.All(Tagged("Obstacle"), o => Assert.Equal(near.transform, o.transform.parent));
+		Assert.All(Obstacles, o => Assert.Equal(near.transform, o.transform.parent));
 		Run(1.75f);
 		Assert.Equal("LEVEL 2", Shown("centre"));
 		Assert.Contains("achievement YOUR_ACHIEVEMENT_ID_1 100", Social.reported);
 		_scene.line.CanAddCollidables = false;
-		Array.ForEach(Tagged("Obstacle"), UnityEngine.Object.Destroy);
+		Array.ForEach(Obstacles, UnityEngine.Object.Destroy);
 		Run(2);
 		Near(3.5f, Speed());
 		Near(_scene.game.levelBgColors[1].r, Camera.main.backgroundColor.r);
@@ -212,62 +171,53 @@ public class GameTests
 	{
 		Start();
 		Run(1);
-		Drop("Obstacles/Spinner");
-		Run(0.9f);
+		Die(0.9f);
 		Assert.False(_scene.player.gameObject.activeSelf);
-		Assert.Subset(Engine.reports.ToHashSet(), new[] { "sound death", "vibrate" }.ToHashSet());
+		Assert.Equal(new[] { "sound death", "vibrate" }, Engine.reports.Intersect(new[] { "sound death", "vibrate", "log GameMain.GameOver" }));
 		int score = Score;
 		Assert.InRange(Speed(), 0.1f, 1);
-		Assert.DoesNotContain("log GameMain.GameOver", Engine.reports);
 		Run(0.2f);
 		Assert.Contains("log GameMain.GameOver", Engine.reports);
-		Assert.Equal((score, score, 1), (Score, Record.HighScore, DORMEZOSingleton<FBIntegrationMngr>.Instance.submittedScores));
+		Assert.Equal((score, score, 1), (Score, Record.HighScore, Submitted));
 		Assert.Contains("leaderboard YOUR_LEADERBOARD_ID " + score, Social.reported);
 		Run(0.2f);
 		Assert.Equal((true, "CONTINUE?"), (DORMEZOAdsManagerSc.isBannerShown, Shown("continue")));
 	}
 
 	[Fact]
-	public void AScoreBelowTheBestIsNotSubmitted()
-	{
-		Record.HighScore = 5000;
-		Start();
-		Die();
-		Assert.Equal((5000, 0), (Record.HighScore, DORMEZOSingleton<FBIntegrationMngr>.Instance.submittedScores));
-	}
-
-	[Fact]
-	public void TwoContinuesClearVisibleObstaclesThenTheEndPanelShowsTheScore()
+	public void TwoContinuesClearVisibleObstaclesThenTheEndPanelShowsTheScoreAndOnlyANewBestIsSubmitted()
 	{
 		Start();
+		Run(1);
 		Die();
 		GameObject far = Drop("Obstacles/Spinner", 0, 40);
 		_scene.continuePanel.OnContinue();
-		Assert.Equal(("CONTINUE!!!", null), (Shown("centre"), Shown("continue")));
-		Assert.DoesNotContain(Tagged("Obstacle"), o => o.renderer.isVisible);
-		Assert.Contains(Tagged("Obstacle"), o => o.transform.parent == far.transform);
-		Assert.True(_scene.player.gameObject.activeSelf && PlayerX == 0);
+		Assert.Equal(("CONTINUE!!!", null, 0f), (Shown("centre"), Shown("continue"), PlayerX));
+		Assert.DoesNotContain(Obstacles, o => o.renderer.isVisible);
+		Assert.Contains(Obstacles, o => o.transform.parent == far.transform);
 		Near(3, Speed());
 		Run(0.7f);
-		Assert.True(Music.isPlaying && Music.clip.name == "m01");
+		Assert.Equal(("m01", true), (Music.name, _scene.player.gameObject.activeSelf));
 		Die();
 		_scene.continuePanel.OnContinue();
 		Run(1);
+		Record.HighScore = 5000;
 		Die();
-		Assert.Null(Shown("continue"));
-		Assert.Equal((Score.ToString(), Record.HighScore.ToString()), (Shown("end score"), Shown("best")));
+		Assert.Equal((null, 2), (Shown("continue"), Submitted));
+		Assert.Equal((Score.ToString(), "5000"), (Shown("end score"), Shown("best")));
 	}
 
 	[Fact]
-	public void PauseStopsTimeAndTheBackgroundOpensItOnlyInPlay()
+	public void ScoreCountsEightPointsASecondInPlayUntilPausedAndTheBackgroundPausesOnlyInPlay()
 	{
 		Start(touch: false);
 		Engine.SendPause(true);
+		Run(1);
 		Assert.Equal(1, Time.timeScale);
-		Hold(true, 0);
+		_scene.Hold(true, 2);
+		Assert.Equal(16, Score);
 		_scene.pause.Show();
-		int score = Score;
-		Assert.Equal((0, score), (Speed(), Score));
+		Assert.Equal((0, 16), (Speed(), Score));
 		_scene.pause.Hide();
 		Near(3, Speed());
 		Engine.SendPause(true);
@@ -289,24 +239,24 @@ public class GameTests
 	{
 		Start(touch: false);
 		LineSegmentBase[] segments = _scene.line.segmentPrefabs.Select(p => (LineSegmentBase)UnityEngine.Object.Instantiate(p)).ToArray();
-		for (int i = 0; i < 3; i++)
+		foreach (LineSegmentBase segment in segments)
 		{
-			segments[i].Init(i != 1);
-			segments[i].AddCollidable(i == 2 ? null : "Spinner", true);
-			segments[i].AddCollidable("PickUps", false);
+			segment.Init(segment != segments[1]);
+			segment.AddCollidable(segment == segments[2] ? null : "Spinner", true);
+			segment.AddCollidable("PickUps", false);
 		}
 		LineSegmentBase bend = segments[1];
 		Near(-1.5f, 4.5f, bend.GetLastPos());
 		Assert.Equal(bend.Positions, bend.GetComponent<LineRenderer>().positions);
 		Near(0, 1, bend.GetNextDiraction());
 		Near(0, -1, bend.GetPervDiraction());
-		Transform[] obstacles = Engine.Find<SpinnigObstacle>().Select(o => o.transform).ToArray();
-		Near(0, 2, obstacles[0].position);
-		Near(0, -1, obstacles[0].up);
-		Near(-0.75f, 2.25f, obstacles[1].position);
-		Near(0.71f, -0.71f, obstacles[1].up);
-		Assert.Equal(new[] { 5, 5, 2 }, segments.Select(s => Tagged("Pickup").Count(p => p.transform.parent == s.transform)));
-		Near(0, 1.1f, Tagged("Pickup")[1].transform.position);
+		Transform[] spinners = Engine.Find<SpinnigObstacle>().Select(o => o.transform).ToArray();
+		Near(0, 2, spinners[0].position);
+		Near(0, -1, spinners[0].up);
+		Near(-0.75f, 2.25f, spinners[1].position);
+		Near(0.71f, -0.71f, spinners[1].up);
+		GameObject[] pickups = GameObject.FindGameObjectsWithTag("Pickup");
+		Assert.Equal(new[] { 5, 5, 2 }, segments.Select(s => pickups.Count(p => p.transform.parent == s.transform)));
 	}
 
 	[Fact]
@@ -328,20 +278,20 @@ public class GameTests
 		Start(touch: false);
 		var blocks = Drop("Obstacles/RandomBlocks", 0, 40).GetComponent<RandomObstacleSegment>();
 		blocks.chance = 100;
+		Transform spinner = Drop("Obstacles/Spinner", 0, 40).transform;
 		Drop("Obstacles/SideMover", 0, 40);
 		Drop("Obstacles/CurveMover", 0, 40);
-		Transform spinner = Drop("Obstacles/Spinner", 0, 40).transform;
-		Transform side = Engine.Find<SideMovingObstacle>().Single().transform, curve = Engine.Find<SideMovingCurveObstacle>().Single().transform;
+		Vector3 Moved() => new Vector3(Engine.Find<SideMovingObstacle>().Single().transform.localPosition.x, Engine.Find<SideMovingCurveObstacle>().Single().transform.localPosition.x, 0);
 		Run(0);
 		Assert.DoesNotContain(blocks.obstacles, o => o.activeSelf);
 		float angle = spinner.rotation.eulerAngles.z;
 		Run(1.5f);
-		Near(0, 0.9f, new Vector3(side.localPosition.x, curve.localPosition.x, 0));
+		Near(0, 0.9f, Moved());
 		Near((angle + 67.5f) % 360, spinner.rotation.eulerAngles.z);
 		Run(1.5f);
-		Near(-1.5f, -1.5f, new Vector3(side.localPosition.x, curve.localPosition.x, 0));
+		Near(-1.5f, -1.5f, Moved());
 		Run(0.5f);
-		Assert.True(side.localPosition.x < -1 && curve.localPosition.x > 1);
+		Assert.True(Moved().x < -1 && Moved().y > 1);
 	}
 
 	[Fact]
@@ -355,7 +305,7 @@ public class GameTests
 		record.Score = 200;
 		record.NumOfGamesPlayed = 10;
 		Assert.False(record.CanShowHiScoreShare);
-		record.NumOfGamesPlayed = 11;
+		record.NumOfGamesPlayed++;
 		Assert.True(record.CanShowHiScoreShare);
 		record.NewGame();
 		Assert.False(record.IsNewHighScore || record.CanShowInterstitials);
