@@ -44,8 +44,8 @@ public class Scene
 	{
 		for (int i = 1; i <= 6; i++)
 			Engine.Prefab(new AudioClip("m0" + i), "Sounds/Music/m0" + i);
-		Engine.Prefab(Make("Pickup", tag: "Pickup", radius: 0.25f), "Pickups/Pickup");
-		Engine.Prefab(Make("LifePickup", tag: "Pickup", radius: 0.25f), "Pickups/LifePickup");
+		foreach (string name in new[] { "Pickup", "LifePickup" })
+			Engine.Prefab(Make(name, tag: "Pickup", radius: 0.25f), "Pickups/" + name);
 		GameObject spinner = Make("Spinner");
 		spinner.AddComponent<SpinnigObstacle>();
 		Make("arm", spinner, 0, 0.4f, "Obstacle", 0.2f);

@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from a fresh engine and an empty record and plays the example's scene as the example does.
+// Each test starts from a fresh engine and an empty record, and plays the example's scene.
 public class GameTests
 {
 	Scene _scene;
@@ -24,6 +24,7 @@ public class GameTests
 	static string Shown(string name) => Engine.Find<UILabel>().FirstOrDefault(l => l.name == name && l.gameObject.activeInHierarchy)?.text;
 	static int Score => int.Parse(Shown("score"));
 	static GameObject[] Obstacles => GameObject.FindGameObjectsWithTag("Obstacle");
+	static GameObject[] Pickups => GameObject.FindGameObjectsWithTag("Pickup");
 	static void Run(float seconds) => Scene.Run(seconds);
 	string[] Steps => _scene.tutorial.steps.Where(s => s.gameObject.activeSelf).Select(s => ((UILabel)s).text).ToArray();
 	float PlayerX => _scene.player.transform.localPosition.x;
@@ -76,7 +77,8 @@ public class GameTests
 		Assert.Equal((0, true), (level.CurrentLevel, level.IsTutorial));
 		Assert.Equal(5, Engine.Find<PlayerShadowOSF>().Count(p => !p.gameObject.activeSelf));
 		Assert.Equal((false, "menuMusic", _scene.game.levelBgColors[0]), (DORMEZOAdsManagerSc.isBannerShown, Music.name, Camera.main.backgroundColor));
-		Assert.Equal(("0", "1", 0f), (Shown("score"), Shown("level"), Speed()));
+		Run(1);
+		Assert.Equal(("0", "1", 0f, 0), (Shown("score"), Shown("level"), Speed(), Obstacles.Length + Pickups.Length));
 	}
 
 	[Fact]
@@ -102,6 +104,8 @@ public class GameTests
 		Assert.Equal("menuMusic", Music.name);
 		Run(0.1f);
 		Assert.Equal("m03", Music.name);
+		Run(5);
+		Assert.NotEmpty(Obstacles.Concat(Pickups));
 	}
 
 	[Fact]
@@ -255,8 +259,7 @@ public class GameTests
 		Near(0, -1, spinners[0].up);
 		Near(-0.75f, 2.25f, spinners[1].position);
 		Near(0.71f, -0.71f, spinners[1].up);
-		GameObject[] pickups = GameObject.FindGameObjectsWithTag("Pickup");
-		Assert.Equal(new[] { 5, 5, 2 }, segments.Select(s => pickups.Count(p => p.transform.parent == s.transform)));
+		Assert.Equal(new[] { 5, 5, 2 }, segments.Select(s => Pickups.Count(p => p.transform.parent == s.transform)));
 	}
 
 	[Fact]

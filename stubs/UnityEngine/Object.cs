@@ -20,7 +20,7 @@ public class Object
 
 	public static Object Instantiate(Object original) => Engine.Clone(original);
 	public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
-	public static void DontDestroyOnLoad(Object target) => ((target as GameObject) ?? ((Component)target).gameObject).kept = true;
+	public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 	public static T FindObjectOfType<T>() where T : Component => Engine.Find<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
 }
 
@@ -95,7 +95,7 @@ public sealed class Transform : Component
 		set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
 	}
 
-	// Set in the play plane only, as the scripts do: a turn about Z.
+	// In the play plane, as the scripts set it: a turn about Z.
 	public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.Euler(new Vector3(0, 0, (float)(Math.Atan2(-value.x, value.y) * 180 / Math.PI))); }
 
 	// Keeps the world position and rotation, as Unity does.
@@ -136,7 +136,7 @@ public class Camera : Behaviour
 
 public class Renderer : Component
 {
-	public bool isVisible => gameObject.activeInHierarchy && Camera.main?.Sees(transform.position) == true;
+	public bool isVisible => Camera.main.Sees(transform.position);
 }
 
 public class LineRenderer : Renderer
