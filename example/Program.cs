@@ -67,7 +67,6 @@ foreach (string command in args)
 		scene.pause.Hide();
 	else if (words[0] == "background")
 		new[] { true, false }.ToList().ForEach(Engine.SendPause);
-	// A panel's button can be pressed only while the panel shows.
 	else if (words[0] == "continue" && scene.continuePanel.gameObject.activeSelf)
 		scene.continuePanel.OnContinue();
 	else if (words[0] == "home" && scene.endPanel?.gameObject.activeSelf == true)

@@ -20,7 +20,6 @@ public class Scene
 		return scene;
 	}
 
-	// Frames of 1/60 s, one at least.
 	public static void Run(double seconds, Action afterFrame = null)
 	{
 		for (int i = 0; i < Math.Max(1, Math.Round(seconds * 60)); i++)

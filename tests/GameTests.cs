@@ -138,10 +138,12 @@ public class GameTests
 		Assert.Null(Shown("popup(Clone)"));
 		Run(0.1f);
 		Assert.Equal("+36", Shown("popup(Clone)"));
+		Run(1.5f);
+		Assert.Null(Shown("popup(Clone)"));
 		Drop("Pickups/LifePickup");
 		Run(0);
 		Assert.Equal(11, Record.Credits);
-		Assert.Contains(Engine.Find<UILabel>(), l => l.text == "+1 LIFE" && l.gameObject.activeSelf);
+		Assert.Equal("+1 LIFE", Shown("popup(Clone)"));
 	}
 
 	[Fact]
@@ -234,7 +236,7 @@ public class GameTests
 		Start();
 		_scene.pause.Show();
 		_scene.game.OnHome();
-		Assert.Equal(("MainMenu", true, 1f), (Application.loadedLevelName, _scene.game == null, Time.timeScale));
+		Assert.Equal(("MainMenu", true, 1f, "menuMusic"), (Application.loadedLevelName, _scene.game == null, Time.timeScale, Music.name));
 		Assert.Empty(Engine.Find<UILabel>());
 	}
 
