@@ -31,7 +31,7 @@ public static class Engine
 		build();
 		_building = false;
 		Time.timeSinceLevelLoad = 0;
-		Array.ForEach(Find<Component>().ToArray(), Wake);
+		Array.ForEach(Find<Component>(), Wake);
 	}
 
 	// Takes a built object out of the scene as a prefab, for Resources.Load under the path given.
@@ -40,12 +40,13 @@ public static class Engine
 		if (path != null)
 			Resources.assets[path] = asset;
 		if (((asset as GameObject) ?? (asset as Component)?.gameObject) is GameObject go)
-			objects.RemoveAll(o => Tree(go.transform).Contains(o.transform));
+			foreach (Transform t in Tree(go.transform))
+				objects.Remove(t.gameObject);
 		return asset;
 	}
 
 	// Inactive ones included.
-	public static IEnumerable<T> Find<T>() where T : class => objects.SelectMany(o => o.components).OfType<T>().ToArray();
+	public static T[] Find<T>() where T : class => objects.SelectMany(o => o.components).OfType<T>().ToArray();
 
 	// The touch starts in the next frame.
 	public static void Press(float x)
@@ -80,8 +81,8 @@ public static class Engine
 			Call(c, "Update");
 		// Coroutines end with their object's deactivation, Invokes only with its destruction.
 		timers.RemoveAll(t => t.owner.destroyed || t.routine != null && !t.owner.gameObject.activeInHierarchy);
-		foreach (Timer t in timers.ToArray().Where(t => Time.time > t.at))
-			if (t.routine != null && timers.Contains(t))
+		foreach (Timer t in timers.ToArray().Where(t => Time.time > t.at && timers.Contains(t)))
+			if (t.routine != null)
 				Resume(t);
 			else if (timers.Remove(t))
 				Call(t.owner, t.name);
@@ -149,9 +150,10 @@ public static class Engine
 
 	static void Resume(Timer t)
 	{
-		if (!t.routine.MoveNext())
+		if (t.routine.MoveNext())
+			t.at = Time.time + ((t.routine.Current as WaitForSeconds)?.seconds ?? 0);
+		else
 			timers.Remove(t);
-		t.at = Time.time + ((t.routine.Current as WaitForSeconds)?.seconds ?? 0);
 	}
 
 	// Both objects hear when their colliders start to overlap in the play plane.
