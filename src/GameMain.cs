@@ -259,7 +259,10 @@ public class GameMain : MonoBehaviour
 
 	void TakeLifePickup ()
 	{
-		AudioSource.PlayClipAtPoint(comboSnd, Vector3.zero);
+		if(!DORMEZOSingleton<SettingsModel>.Instance.IsMute)
+		{
+			AudioSource.PlayClipAtPoint(comboSnd, Vector3.zero);
+		}
 		DORMEZOSingleton<SinglePlayerModel>.Instance.Credits ++;
 		CreatePlayerShadowOSF("+1 LIFE");
 	}
@@ -293,7 +296,10 @@ public class GameMain : MonoBehaviour
 		// COMBO_AMT is 1, so any pickup run shows a popup, e.g. 3 pickups show "+36".
 		if(_comboCounter >= COMBO_AMT)
 		{
-			AudioSource.PlayClipAtPoint(comboSnd, Vector3.zero);
+			if(!DORMEZOSingleton<SettingsModel>.Instance.IsMute)
+			{
+				AudioSource.PlayClipAtPoint(comboSnd, Vector3.zero);
+			}
 			CreatePlayerShadowOSF("+" + _comboCounter * POINTS_PER_PICKUP);
 			_comboCounter = 0;
 		}
@@ -411,7 +417,10 @@ public class GameMain : MonoBehaviour
 	void Die()
 	{
 		StopCoroutine("LevelUpCoro");
-		AudioSource.PlayClipAtPoint(deathSnd, new Vector3());
+		if(!DORMEZOSingleton<SettingsModel>.Instance.IsMute)
+		{
+			AudioSource.PlayClipAtPoint(deathSnd, new Vector3());
+		}
 		if(DORMEZOSingleton<SettingsModel>.Instance.IsVibrate)																			
 		{
 			Handheld.Vibrate();

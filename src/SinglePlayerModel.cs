@@ -35,7 +35,7 @@ public class SinglePlayerModel : DORMEZOSingleton<SinglePlayerModel>
 		get
 		{
 			
-			DateTime value = DateTime.Parse(DORMEZOPlayerPrefsWrapperSc.GetValue("InitialStartGameTime", "0"));
+			DateTime value = DateTime.Parse(DORMEZOPlayerPrefsWrapperSc.GetValue("InitialStartGameTime", DateTime.Now.ToString()));
 			
 			return value;
 		}
@@ -156,7 +156,7 @@ public class SinglePlayerModel : DORMEZOSingleton<SinglePlayerModel>
 		
 		set
 		{
-			value.a = 255;
+			value.a = 1;
 			_gameColor = value;
 		}
 	}

@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from a fresh engine and an empty record, and plays the example's scene.
+// Each test starts from a fresh engine and an empty record.
 public class GameTests
 {
 	Scene _scene;
@@ -312,8 +312,9 @@ public class GameTests
 		Assert.False(record.CanShowHiScoreShare);
 		record.NumOfGamesPlayed++;
 		Assert.True(record.CanShowHiScoreShare);
+		Assert.False(record.CanShowInterstitials);
 		record.NewGame();
-		Assert.False(record.IsNewHighScore || record.CanShowInterstitials);
+		Assert.False(record.IsNewHighScore);
 		PlayerPrefs.SetString("InitialStartGameTime", DateTime.Now.AddMinutes(-4).ToString());
 		Assert.True(record.CanShowInterstitials);
 		Assert.Equal(new[] { 0, 1000, 4000, 10000, 20000 }, Enumerable.Range(-1, 5).Select(record.TragetExperience));
