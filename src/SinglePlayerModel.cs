@@ -34,10 +34,7 @@ public class SinglePlayerModel : DORMEZOSingleton<SinglePlayerModel>
 	{
 		get
 		{
-			
-			DateTime value = DateTime.Parse(DORMEZOPlayerPrefsWrapperSc.GetValue("InitialStartGameTime", DateTime.Now.ToString()));
-			
-			return value;
+			return DateTime.Parse(DORMEZOPlayerPrefsWrapperSc.GetValue("InitialStartGameTime", DateTime.Now.ToString()));
 		}
 		
 		set
