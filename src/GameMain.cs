@@ -25,12 +25,12 @@ public class GameMain : MonoBehaviour
 	/// <summary>
 	/// Number of continues allowed before the end panel is shown.
 	/// </summary>
-	const int COUNTINUES_PER_GAME = 2;
+	const int CONTINUES_PER_GAME = 2;
 
 	public Game.GamePlayer player;
     LineMoveController _lineMoveController;
 	TutorialManager _tutorial;
-	int _numOfContinue = COUNTINUES_PER_GAME;
+	int _numOfContinue = CONTINUES_PER_GAME;
 
 	States _state;
 
@@ -139,7 +139,7 @@ public class GameMain : MonoBehaviour
 		touchToStart.gameObject.SetActive(false);
 		if(!DORMEZOSingleton<SinglePlayerModel>.Instance.DidTutorial)
 		{
-			StarTutorial();
+			StartTutorial();
 		}
 		else
 		{
@@ -147,7 +147,7 @@ public class GameMain : MonoBehaviour
 		}
 	}
 
-	void StarTutorial()
+	void StartTutorial()
 	{
 		_state = States.Tutorial;
 		

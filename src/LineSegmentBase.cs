@@ -29,7 +29,7 @@ public class LineSegmentBase : MonoBehaviour
 		_lineRenderer.SetWidth(width, width);
 	}
 
-	protected virtual void CreatePostions() 
+	protected virtual void CreatePositions() 
 	{
 		_positions = new Vector3[points.Length];
 		for(int i = 0; i < points.Length; i++)
@@ -47,7 +47,7 @@ public class LineSegmentBase : MonoBehaviour
 			// positions are read, so the positions already reflect the flip.
 			transform.Rotate(new Vector3(0,-180,0));
 		}
-		CreatePostions();
+		CreatePositions();
 		Draw();
 	}
 
@@ -60,14 +60,14 @@ public class LineSegmentBase : MonoBehaviour
 		}
 	}
 
-	public Vector3 GetNextDiraction()
+	public Vector3 GetNextDirection()
 	{
 		// Needs at least two points; the result points from the second-to-last point toward the
 		// last, flattened to the XY plane.
 		return CalcDir(_positions[_positions.Length-1], _positions[_positions.Length-2]);
 	}
 
-	public Vector3 GetPervDiraction()
+	public Vector3 GetPrevDirection()
 	{
 		// Points from the second point back toward the first, the reverse of travel at the start
 		// of the segment.
@@ -136,12 +136,12 @@ public class LineSegmentBase : MonoBehaviour
 			AddPickUps(canGiveLifePickUp);
 			break;
 		default:
-			AddObstical(type);
+			AddObstacle(type);
 			break;
 		}
 	}
 
-	public virtual void AddObstical(string type)
+	public virtual void AddObstacle(string type)
 	{
 		Vector3 pos = GetCenterPos();
 		Vector3 dir = GetCenterDir();
@@ -222,7 +222,7 @@ public class LineSegmentBase : MonoBehaviour
 		{
 			// Rebuilds positions here so the editor preview follows moved markers without entering
 			// play mode.
-			CreatePostions ();
+			CreatePositions ();
 			
 			for(int i = 0; i < _positions.Length - 1; i++)
 			{

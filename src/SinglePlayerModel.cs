@@ -159,7 +159,7 @@ public class SinglePlayerModel : DORMEZOSingleton<SinglePlayerModel>
 	}
 	
 
-	public bool IsInitialCountinue
+	public bool IsInitialContinue
 	{
 		get
 		{
@@ -190,7 +190,7 @@ public class SinglePlayerModel : DORMEZOSingleton<SinglePlayerModel>
 		get
 		{
 			// At level 0 this asks for level -1, which sums nothing and gives 0.
-			return TragetExperience(Level - 1);
+			return TargetExperience(Level - 1);
 		}
 	}
 
@@ -198,7 +198,7 @@ public class SinglePlayerModel : DORMEZOSingleton<SinglePlayerModel>
 	{
 		get
 		{
-			return TragetExperience(Level);
+			return TargetExperience(Level);
 		}
 	}
 
@@ -206,7 +206,7 @@ public class SinglePlayerModel : DORMEZOSingleton<SinglePlayerModel>
 	/// Total experience to finish a level; levels 0, 1 and 2 give 1000, 4000 and 10000, and each
 	/// level after adds 10000.
 	/// </summary>
-	public int TragetExperience(int level)
+	public int TargetExperience(int level)
 	{
 		int exp = 0;
 		for(int i = 0; i <= level; i ++)

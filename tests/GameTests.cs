@@ -254,8 +254,8 @@ public class GameTests
 		LineSegmentBase bend = segments[1];
 		Near(-1.5f, 4.5f, bend.GetLastPos());
 		Assert.Equal(bend.Positions, bend.GetComponent<LineRenderer>().positions);
-		Near(0, 1, bend.GetNextDiraction());
-		Near(0, -1, bend.GetPervDiraction());
+		Near(0, 1, bend.GetNextDirection());
+		Near(0, -1, bend.GetPrevDirection());
 		Transform[] spinners = Engine.Find<SpinnigObstacle>().Select(o => o.transform).ToArray();
 		Near(0, 2, spinners[0].position);
 		Near(0, -1, spinners[0].up);
@@ -317,7 +317,7 @@ public class GameTests
 		Assert.False(record.IsNewHighScore);
 		PlayerPrefs.SetString("InitialStartGameTime", DateTime.Now.AddMinutes(-4).ToString());
 		Assert.True(record.CanShowInterstitials);
-		Assert.Equal(new[] { 0, 1000, 4000, 10000, 20000 }, Enumerable.Range(-1, 5).Select(record.TragetExperience));
+		Assert.Equal(new[] { 0, 1000, 4000, 10000, 20000 }, Enumerable.Range(-1, 5).Select(record.TargetExperience));
 	}
 
 	[Fact]
