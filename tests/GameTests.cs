@@ -314,7 +314,7 @@ public class GameTests
 		Assert.True(record.CanShowHiScoreShare);
 		Assert.False(record.CanShowInterstitials);
 		record.NewGame();
-		Assert.False(record.IsNewHighScore);
+		Assert.False(record.IsNewHighScore || record.CanShowInterstitials);
 		PlayerPrefs.SetString("InitialStartGameTime", DateTime.Now.AddMinutes(-4).ToString());
 		Assert.True(record.CanShowInterstitials);
 		Assert.Equal(new[] { 0, 1000, 4000, 10000, 20000 }, Enumerable.Range(-1, 5).Select(record.TargetExperience));
